@@ -1,0 +1,6 @@
+namespace WGSReadFilter
+{
+    internal class SimpleAceWriter
+    {
+    }
+}
