@@ -37,9 +37,10 @@ namespace WGSReadFilter
                     return;
                 }
                 setKey = new HashSet<string>();
-                // The box holds CRLF lines. Each line is a separate sequence, so no key spans a
-                // line break. Lines starting with '>' are headers and empty lines are skipped.
-                string[] seqs = Regex.Split(textFilter.Text, "\r\n");
+                // The box holds CRLF lines, or LF lines under Mono. Each line is a separate
+                // sequence, so no key spans a line break. Lines starting with '>' are headers and
+                // empty lines are skipped.
+                string[] seqs = Regex.Split(textFilter.Text, "\r?\n");
                 foreach (string seq in seqs)
                 {
                     if (seq.Length == 0 || seq[0] == '>')

@@ -115,6 +115,7 @@ namespace WGSReadFilter
                 {
                     if (bEOF)
                         break;
+                    pos -= nStartPos;
                     RechargeBuf();
                     if (nReadLen <= pos)
                         break;
