@@ -261,6 +261,7 @@ namespace GardaNix.GSLib
                 if (nMaxIndex2 == 2) {
                     select = 2;
                 }
+                memberCount++;
             }
 
             if (stat [3] > maxValue) {
@@ -272,6 +273,7 @@ namespace GardaNix.GSLib
                 if (nMaxIndex3 == 3) {
                     select = 3;
                 }
+                memberCount++;
             }
 
             if (memberCount > 1) {

@@ -192,6 +192,16 @@ namespace GardaNix.GSLib
 		public void ToBinaryFile (string filename)
 		{
 			BinaryWriter bw=new BinaryWriter (File.Open (filename, FileMode.Create));
+
+			bw.Write (SerialCount);
+			bw.Write (PairCount);
+			bw.Write (SpotCount);
+
+			for (int i = 1; i < arrRawData.Length; ++i) {
+				bw.Write (arrRawData [i].CodedString ());
+			}
+
+			bw.Close ();
 		}
 	}
 }
