@@ -13,7 +13,8 @@ public class GardaNixTests
     [InlineData("reads.fastq", "\n")]
     [InlineData("reads.fastq.gz", "\r\n")]
     [InlineData("reads.fa", "\n")]
-    public void ReadersReturnOnlyTheSequencesAcrossTheBuffer(string name, string lineEnd)
+    [InlineData("reads.fastq", "\n", true)]
+    public void ReadersReturnOnlyTheSequencesAcrossTheBuffer(string name, string lineEnd, bool pipe = false)
     {
         var random = new Random(5);
         var bases = Enumerable.Range(0, 50).Select(i => Reads.RandomBases(random, 250)).ToList();
@@ -22,6 +23,8 @@ public class GardaNixTests
             File.WriteAllText(path, string.Concat(bases.Select((b, i) => ">r" + i + "\n;note\n" + b + "\n")));
         else
             Reads.Write(path, bases, lineEnd);
+        if (pipe)
+            Reads.Pipe(path);
 
         var reader = NgsReaderFactory.OpenFile(path);
         var read = new List<string>();
@@ -128,21 +131,46 @@ public class GardaNixTests
         }
     }
 
-    [Fact]
-    public void CodeIntIndexReadsBackItsTextFile()
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void IndexesReadBackTheirTextFiles(bool longCodes)
     {
-        var index = new CodeIntIndexMulti(10);
+        Func<int, IReadIndex> create = n => longCodes ? (IReadIndex)new CodeLongIndexMulti(n) : new CodeIntIndexMulti(n);
+        var index = create(10);
+        index.SetIndexLen(12);
         index.AddRead(17, 3);
         index.AddRead(17, 5);
         index.AddRead(42, 8);
         string path = Path.Combine(Reads.NewFolder(), "index.txt");
 
         index.ToFile(path);
-        var back = new CodeIntIndexMulti(path);
+        IReadIndex back = longCodes ? (IReadIndex)new CodeLongIndexMulti(path) : new CodeIntIndexMulti(path);
 
         Assert.Equal(new[] { 5, 3 }, back.GetReadList(17));
         Assert.Equal(new[] { 9 }, back.GetReadListRC(42));
         Assert.Null(back.GetReadList(7));
         Assert.Equal(2, back.CountIndexNumber());
+        Assert.Equal(12, back.GetIndexLen());
+
+        // FromFile merges the file's codes into those already held.
+        var merged = create(10);
+        merged.AddRead(7, 1);
+        Assert.Equal(3, merged.FromFile(path));
+        Assert.Equal(new[] { 5, 3 }, merged.GetReadList(17));
+    }
+
+    [Fact]
+    public void OverlapStringKeepsItsReferenceWeightAndCoordinates()
+    {
+        // A reference from coordinate 0 to 3 outweighs any read; a read ending at 3 adds two
+        // columns at -2 and -1, where the next read from -2 lands.
+        var os = new OverlapString("ACGT", 0, 3);
+        os.InsertReadToSequenceRight("GGACCT", 3, 5);
+        os.InsertReadToSequenceLeft("TT", -2, 1);
+
+        Assert.Equal("GGACGT", os.ToString());
+        Assert.Equal(new[] { 5, 1 }, "GT".Select(os.BaseList[0].GetNuclotideCount));
+        Assert.Equal("", new OverlapString(3).Output());
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
@@ -54,6 +55,17 @@ static class Reads
             byte[] bytes = Encoding.ASCII.GetBytes(sb.ToString());
             stream.Write(bytes, 0, bytes.Length);
         }
+    }
+
+    /// <summary>
+    /// Turns the file into a named pipe that a shell feeds with its first 1000 bytes and, after a
+    /// pause, the rest, so the first read from the pipe comes back short.
+    /// </summary>
+    public static void Pipe(string path)
+    {
+        File.Move(path, path + ".src");
+        Process.Start("mkfifo", "'" + path + "'").WaitForExit();
+        Process.Start("sh", string.Format("-c \"(head -c 1000 '{0}.src'; sleep 0.3; tail -c +1001 '{0}.src') > '{0}'\"", path));
     }
 
     public static string ReadAll(string path)

@@ -51,10 +51,10 @@ namespace GardaNix.GSLib
         {
             StreamReader sr = new StreamReader(filename);
             string line = sr.ReadLine();
-            // The header holds the length, the code count and the arrChain length. The first two
-            // are only parsed, which throws on a malformed header, and nIndexLen stays -1.
+            // The header holds the length, the code count and the arrChain length. The code count
+            // is only parsed, which throws on a malformed header.
             string[] s = line.Split();
-            int.Parse(s[0]);
+            nIndexLen = int.Parse(s[0]);
             int.Parse(s[1]);
             // ToFile writes arrChain.Length, which is nIDNum + 2, so subtracting 2 restores the
             // same array size.
@@ -223,10 +223,11 @@ namespace GardaNix.GSLib
 
         public int FromFile(string filename)
         {
-            // Unlike the file constructor, this expects no header line; entries are merged into
-            // those already held.
+            // Like the file constructor, this skips the header line that ToFile writes; entries are
+            // merged into those already held.
             StreamReader sr = new StreamReader(filename);
             long indexCode = 0;
+            sr.ReadLine();
             string line = sr.ReadLine();
             while (line != null && line.Length > 0)
             {

@@ -47,6 +47,7 @@ namespace GardaNix.GSLib {
             string[] arrWord = hline.Split();
             int n1, n2;
             n1 = int.Parse(arrWord[0]);
+            nIndexLen = n1;
             n2 = int.Parse(arrWord[1]);
             // The header stores arrChain.Length, which is nIDNum + 2, so 2 is taken off here to
             // rebuild an array of the same size.
@@ -185,6 +186,8 @@ namespace GardaNix.GSLib {
             StreamReader sr = new StreamReader(filename);
             long lastCode = 0;
             string strLine;
+            // The header line that ToFile writes is skipped.
+            sr.ReadLine();
             strLine = sr.ReadLine();
             while (strLine != null && strLine.Length > 0) {
                 string[] strWords = strLine.Split();

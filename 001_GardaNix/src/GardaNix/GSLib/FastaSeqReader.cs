@@ -52,9 +52,9 @@ namespace GardaNix.GSLib
             Sequence seq = new Sequence();
             seq.caption = nextCaption;
             string line = sr.ReadLine();
-            // A record ends at end of file, at an empty line or at a line starting with '>'; that
-            // line is kept as the next caption.
-            while (line != null && line.Length > 0 && line[0] != '>')
+            // A record ends at end of file or at a line starting with '>', which is kept as the
+            // next caption; empty lines are skipped.
+            while (line != null && (line.Length == 0 || line[0] != '>'))
             {
                 sb.Append(line);
                 line = sr.ReadLine();

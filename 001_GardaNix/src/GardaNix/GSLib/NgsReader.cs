@@ -32,12 +32,24 @@ namespace GardaNix.GSLib
                 stream = fileStream;
             }
             buff = new byte[bufSize];
-            nReadLen = stream.Read(buff, 0, bufSize);
+            nReadLen = ReadFull(buff, 0, bufSize);
 
             // A read shorter than the buffer is taken as end of data.
             if (nReadLen < bufSize) bEOF = true;
             else bEOF = false;
             nStartPos = 0;
+        }
+
+        /// <summary>
+        /// Reads until count bytes are in or the stream ends, as a gzip stream or a pipe may return
+        /// fewer bytes before its end.
+        /// </summary>
+        private int ReadFull(byte[] buffer, int offset, int count)
+        {
+            int total = 0, n;
+            while (total < count && (n = stream.Read(buffer, offset + total, count - total)) > 0)
+                total += n;
+            return total;
         }
 
         /// <summary>
@@ -51,12 +63,12 @@ namespace GardaNix.GSLib
             {
                 byte[] temp = new byte[bufSize];
                 System.Array.Copy(buff, nStartPos, temp, 0, partLen);
-                nReadLen = partLen + stream.Read(temp, partLen, bufSize - partLen);
+                nReadLen = partLen + ReadFull(temp, partLen, bufSize - partLen);
                 buff = temp;
             }
             else
             {
-                nReadLen = stream.Read(buff, 0, bufSize);
+                nReadLen = ReadFull(buff, 0, bufSize);
             }
             if (nReadLen < bufSize) bEOF = true;
             nStartPos = 0;

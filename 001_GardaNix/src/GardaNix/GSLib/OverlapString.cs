@@ -34,8 +34,7 @@ namespace GardaNix.GSLib
         }
         public OverlapString(string sentence, int left, int right)
         {
-            // The copies argument is ignored, so every base still enters with weight 1; only the
-            // coordinates differ from the single-string constructor.
+            // Every base enters with a weight of 1000000, so single reads cannot outvote it.
             BuildLinkedlist(sentence, 1000000);
             extendPosRight = right;
             extendPosLeft = left;
@@ -46,7 +45,7 @@ namespace GardaNix.GSLib
             linkBase = new LinkedList<Base>();
             for (int i = 0; i < sentence.Length; i++)
             {
-                linkBase.AddLast(new Base(sentence[i], 1));
+                linkBase.AddLast(new Base(sentence[i], copies));
             }
         }
         /// <summary>
@@ -701,9 +700,9 @@ namespace GardaNix.GSLib
             return new string(_base);
         }
         /// <summary>
-        /// Trims the non-bold columns at both ends. The tail scan stops at nodeHead, so an
-        /// all-non-bold list leaves nodeHead null and the array length Count - Count - 0, which is
-        /// zero.
+        /// Trims the non-bold columns at both ends. The tail scan stops at nodeHead, and does not
+        /// run when an all-non-bold list leaves nodeHead null, so the array length is Count - Count
+        /// - 0, which is zero.
         /// </summary>
         public string Output()
         {
@@ -716,7 +715,7 @@ namespace GardaNix.GSLib
                 if (nodeHead.Value.IsBold()) break;
                 headOffset++;
             }
-            for (; nodeTail != nodeHead; nodeTail = nodeTail.Previous)
+            for (; nodeHead != null && nodeTail != nodeHead; nodeTail = nodeTail.Previous)
             {
                 if (nodeTail.Value.IsBold()) break;
                 tailOffset++;
@@ -1232,8 +1231,8 @@ namespace GardaNix.GSLib
             AddBasesFromTail(offset, sentence, 1);
         }
         /// <summary>
-        /// Right-aligns the string offset columns before the last. Columns it creates past the head
-        /// do not change extendPosLeft, unlike the char[] overload.
+        /// Right-aligns the string offset columns before the last. Columns prepended past the head
+        /// move extendPosLeft down by one each.
         /// </summary>
         public void AddBasesFromTail(int offset, string sentence, int repetition)
         {
@@ -1247,6 +1246,7 @@ namespace GardaNix.GSLib
                 if (node == null)
                 {
                     node = linkBase.AddFirst(new Base(sentence[i], repetition));
+                    extendPosLeft--;
                 }
                 else
                 {
