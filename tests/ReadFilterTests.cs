@@ -61,7 +61,8 @@ public class ReadFilterTests
         Reads.Write(Path.Combine(folder, "run2.fastq"), reads);
         string outFile = Path.Combine(folder, "kept.fa.gz");
 
-        Filter("-k 15 -h 3", target, ".fastq.gz", folder, outFile);
+        // A filter in lower case finds the same reads.
+        Filter("-k 15 -h 3", target.ToLower(), ".fastq.gz", folder, outFile);
 
         Assert.Equal(">r0\n" + reads[0] + "\n>r1\n" + reads[1] + "\n", Reads.ReadAll(outFile));
     }
@@ -69,12 +70,15 @@ public class ReadFilterTests
     [Theory]
     [InlineData("reads.fa", "\n")]
     [InlineData("reads.fastq", "\r\n")]
-    public void LongReadsComeBackWholeAcrossTheBuffer(string name, string lineEnd)
+    [InlineData("reads.fastq", "\n", true)]
+    public void LongReadsComeBackWholeAcrossTheBuffer(string name, string lineEnd, bool pipe = false)
     {
         var random = new Random(2);
         var bases = Enumerable.Range(0, 60).Select(i => Reads.RandomBases(random, 250)).ToList();
         string path = Path.Combine(Reads.NewFolder(), name);
         Reads.Write(path, bases, lineEnd);
+        if (pipe)
+            Reads.Pipe(path);
 
         var reader = WGSReadFilter.NgsReaderFactory.OpenFile(path);
         for (int i = 0; i < bases.Count; i++)

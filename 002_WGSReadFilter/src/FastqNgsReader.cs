@@ -27,7 +27,8 @@ namespace WGSReadFilter
             Array.Copy(buff,nStartPos,ret,0,nLineLen);
             nStartPos += nLineLen;
 
-            // after is not cleared when Peek2 fails, so it still holds the previous call's line.
+            // after is cleared first, so a failed Peek2 leaves no line of an earlier record.
+            after = null;
             if(Peek2()) {
 
                 after = new byte[nLineLen];

@@ -40,7 +40,8 @@ namespace WGSReadFilter
                 // The box holds CRLF lines, or LF lines under Mono. Each line is a separate
                 // sequence, so no key spans a line break. Lines starting with '>' are headers and
                 // empty lines are skipped.
-                string[] seqs = Regex.Split(textFilter.Text, "\r?\n");
+                // Upper-casing matches the reads, which BinaryToString turns to upper case.
+                string[] seqs = Regex.Split(textFilter.Text.ToUpper(), "\r?\n");
                 foreach (string seq in seqs)
                 {
                     if (seq.Length == 0 || seq[0] == '>')
@@ -211,14 +212,15 @@ namespace WGSReadFilter
             foreach (var fileInfo in fileInfos)
             {
                 index = 0;
+                // An empty filter lists every file.
                 if (postfix.Length > 0)
                 {
                     // The filter matches anywhere in the full path, not only as a suffix, so
                     // ".fastq" also lists ".fastq.gz" files.
                     index = fileInfo.FullName.IndexOf(postfix);
-                    if (index >= 0)
-                        listBox1.Items.Add(fileInfo.FullName);
                 }
+                if (index >= 0)
+                    listBox1.Items.Add(fileInfo.FullName);
             }
         }
 

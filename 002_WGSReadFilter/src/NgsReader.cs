@@ -35,7 +35,7 @@ namespace WGSReadFilter
             }
             buff = new byte[bufSize];
             // Getting fewer than bufSize bytes is taken as end of input.
-            nReadLen = stream.Read(buff, 0, bufSize);
+            nReadLen = ReadFull(buff, 0, bufSize);
             if (nReadLen < bufSize)
             {
                 bEOF = true;
@@ -45,6 +45,18 @@ namespace WGSReadFilter
                 bEOF = false;
             }
             nStartPos = 0;
+        }
+
+        /// <summary>
+        /// Reads until count bytes are in or the stream ends, as a gzip stream or a pipe may return
+        /// fewer bytes before its end.
+        /// </summary>
+        private int ReadFull(byte[] buffer, int offset, int count)
+        {
+            int total = 0, n;
+            while (total < count && (n = stream.Read(buffer, offset + total, count - total)) > 0)
+                total += n;
+            return total;
         }
 
         /// <summary>
@@ -66,12 +78,12 @@ namespace WGSReadFilter
             {
                 byte[] buf1 = new byte[bufSize];
                 Array.Copy(buff, nStartPos, buf1, 0, nRemainLen);
-                nReadLen = nRemainLen + stream.Read(buf1, nRemainLen, bufSize - nRemainLen);
+                nReadLen = nRemainLen + ReadFull(buf1, nRemainLen, bufSize - nRemainLen);
                 buff = buf1;
             }
             else
             {
-                nReadLen = stream.Read(buff, 0, bufSize);
+                nReadLen = ReadFull(buff, 0, bufSize);
             }
             if (nReadLen < bufSize)
             {

@@ -41,9 +41,8 @@ namespace WGSReadFilter {
             // The caption is the raw line and keeps its leading '>'.
             seq.caption = nextCaption;
             String s = sr.ReadLine();
-            // Bases end at a '>' line, at end of file or at an empty line. An empty line then
-            // becomes the next caption, which yields an extra record with an empty caption.
-            while(s != null && (s.Length > 0 && s[0] != '>')) {
+            // Bases end at a '>' line or at end of file; empty lines are skipped.
+            while(s != null && (s.Length == 0 || s[0] != '>')) {
                 sb.Append(s);
                 s = sr.ReadLine();
             }
