@@ -878,19 +878,19 @@ namespace GardaNix.CSLib
             int divh = begin / 6;
             int end = RawLength - nStart - 1;
             int divt = end / 6;
-            // Digits are taken from the lowest (len % 5) up, so header starts at the last position
+            // Digits are taken from the lowest (code % 5) up, so header starts at the last position
             // of char divt. Positions above end, padding included, are skipped.
             int header = divt * 6 + 5;
             int k = 0;
-            int len = Chars[divt] - 31;
+            int code = Chars[divt] - 31;
             int i, j, c;
 
             int x;
-            for (i = 5; i >= 0 && header >= begin; len /= 5, i--, header--)
+            for (i = 5; i >= 0 && header >= begin; code /= 5, i--, header--)
             {
                 if (header <= end)
                 {
-                    j = len % 5;
+                    j = code % 5;
                     switch (j)
                     {
                         case 0:
@@ -915,10 +915,10 @@ namespace GardaNix.CSLib
             // Earlier chars are read whole from their last digit back, until header passes begin.
             for (x = divt - 1; x >= divh; x--)
             {
-                len = Chars[x] - 31;
+                code = Chars[x] - 31;
                 for (i = 5; i >= 0 && header >= begin; i--, header--)
                 {
-                    c = len % 5;
+                    c = code % 5;
                     switch (c)
                     {
                         case 0:
@@ -937,7 +937,7 @@ namespace GardaNix.CSLib
                             sub[k++] = 'N';
                             break;
                     }
-                    len /= 5;
+                    code /= 5;
                 }
             }
             return new string(sub);
@@ -957,13 +957,13 @@ namespace GardaNix.CSLib
             int k = 0;
             for (int i = 0; i < Chars.Length; i++)
             {
-                int len = 31;
+                int code = 31;
                 for (int j = 3125; j >= 1 && k < RawLength; header--, k++, j /= 5)
                 {
-                    int code = GetBasecode(header);
-                    len += code * j;
+                    int nCode = GetBasecode(header);
+                    code += nCode * j;
                 }
-                cs[i] = (char)len;
+                cs[i] = (char)code;
             }
             return new CompactString(cs, RawLength);
         }
@@ -982,28 +982,28 @@ namespace GardaNix.CSLib
 
             for (int i = 0; i < Chars.Length; i++)
             {
-                int len = 31;
+                int code = 31;
                 for (int j = 3125; j >= 1 && k < RawLength; header--, k++, j /= 5)
                 {
-                    int code = GetBasecode(header);
+                    int nCode = GetBasecode(header);
                     // T (3) becomes A, which is digit 0, so it needs no case.
-                    switch (code)
+                    switch (nCode)
                     {
                         case 0:
-                            len += 3 * j;
+                            code += 3 * j;
                             break;
                         case 1:
-                            len += 2 * j;
+                            code += 2 * j;
                             break;
                         case 2:
-                            len += j;
+                            code += j;
                             break;
                         case 4:
-                            len += 4 * j;
+                            code += 4 * j;
                             break;
                     }
                 }
-                cs[i] = (char)len;
+                cs[i] = (char)code;
             }
             return new CompactString(cs, RawLength);
         }

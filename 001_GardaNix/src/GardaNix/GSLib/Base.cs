@@ -16,27 +16,27 @@ namespace GardaNix.GSLib
         public Base () {}
 
         /// <summary>
-        /// A character other than A, C, G or T still sets total to rr but leaves all four counts at
-        /// zero and select at 0.
+        /// A character other than A, C, G or T still sets total to repetition but leaves all four
+        /// counts at zero and select at 0.
         /// </summary>
-        public Base (char ch, int rr)
+        public Base (char ch, int repetition)
         {
-            total = rr;
+            total = repetition;
             switch (ch) {
                 case 'A':
-                    stat [0] = rr;
+                    stat [0] = repetition;
                     select = 0;
                     break;
                 case 'C':
-                    stat [1] = rr;
+                    stat [1] = repetition;
                     select = 1;
                     break;
                 case 'G':
-                    stat [2] = rr;
+                    stat [2] = repetition;
                     select = 2;
                     break;
                 case 'T':
-                    stat [3] = rr;
+                    stat [3] = repetition;
                     select = 3;
                     break;
                 default:
@@ -493,16 +493,16 @@ namespace GardaNix.GSLib
         /// </summary>
         public Base Clone ()
         {    
-            Base latte = new Base ();
+            Base clone = new Base ();
 
-            latte.select = select;
-            latte.total = total;
-            latte.stat [0] = stat [0];
-            latte.stat [1] = stat [1];
-            latte.stat [2] = stat [2];
-            latte.stat [3] = stat [3];
+            clone.select = select;
+            clone.total = total;
+            clone.stat [0] = stat [0];
+            clone.stat [1] = stat [1];
+            clone.stat [2] = stat [2];
+            clone.stat [3] = stat [3];
 
-            return latte;
+            return clone;
         }
 
         /// <summary>

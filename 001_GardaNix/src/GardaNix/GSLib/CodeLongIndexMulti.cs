@@ -160,10 +160,10 @@ namespace GardaNix.GSLib {
             List<int> readIDList = new List<int>();
             // mapCode holds the most recently added read ID for each code, and arrChain[id] links
             // to the one added before it, so reads come out newest first and a chain ends at 0.
-            int wr = mapCode[k][indexCode];
-            while (wr > 0) {
-                readIDList.Add(wr);
-                wr = arrChain[wr];
+            int next = mapCode[k][indexCode];
+            while (next > 0) {
+                readIDList.Add(next);
+                next = arrChain[next];
             }
             return readIDList;
         }

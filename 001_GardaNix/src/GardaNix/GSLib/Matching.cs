@@ -91,10 +91,10 @@ namespace GardaNix.GSLib
         /// </summary>
         public static double MatchChildRightWeighted(string matchpattern, string childpattern)
         {
-            int maxDifference = childpattern.Length;
+            int nWeight = childpattern.Length;
             // An empty child makes this 0, and the division below then gives NaN.
-            int nTotalWeight = maxDifference * (maxDifference + 1) / 2;
-            int nDifference = 0;
+            int nTotalWeight = nWeight * (nWeight + 1) / 2;
+            int nMatchWeight = 0;
 
             int i = 0;
 
@@ -129,16 +129,15 @@ namespace GardaNix.GSLib
                         break;
                 }
 
-                // Despite its name, nDifference sums the weights of matching positions.
-                if (bMatch) nDifference += maxDifference;
+                if (bMatch) nMatchWeight += nWeight;
                 i++;
-                maxDifference--;
+                nWeight--;
             }
 
             // Child positions past the end of matchpattern drop out of the score; they count
             // neither as match nor mismatch.
-            int nSubtract = maxDifference * (maxDifference + 1) / 2;
-            double fRatio = (double)(nTotalWeight - nDifference - nSubtract) / (double)nTotalWeight;
+            int nSubtract = nWeight * (nWeight + 1) / 2;
+            double fRatio = (double)(nTotalWeight - nMatchWeight - nSubtract) / (double)nTotalWeight;
             return fRatio;
         }
 
@@ -148,9 +147,9 @@ namespace GardaNix.GSLib
         /// </summary>
         public static double MatchChildLeftWeighted(string matchpattern, string childpattern)
         {
-            int maxDifference = childpattern.Length;
-            int nTotalWeight = maxDifference * (maxDifference + 1) / 2;
-            int nDifference = 0;
+            int nWeight = childpattern.Length;
+            int nTotalWeight = nWeight * (nWeight + 1) / 2;
+            int nMatchWeight = 0;
 
             int i = matchpattern.Length - 1;
             int j = childpattern.Length - 1;
@@ -184,14 +183,14 @@ namespace GardaNix.GSLib
                         break;
                 }
 
-                if (bMatch) nDifference += maxDifference;
+                if (bMatch) nMatchWeight += nWeight;
                 i--;
                 j--;
-                maxDifference--;
+                nWeight--;
             }
 
-            int nSubtract = maxDifference * (maxDifference + 1) / 2;
-            double fRatio = (double)(nTotalWeight - nDifference - nSubtract) / (double)nTotalWeight;
+            int nSubtract = nWeight * (nWeight + 1) / 2;
+            double fRatio = (double)(nTotalWeight - nMatchWeight - nSubtract) / (double)nTotalWeight;
             return fRatio;
         }
 
@@ -640,12 +639,12 @@ namespace GardaNix.GSLib
         }
 
         /// <summary>
-        /// Despite the name, returns how many leading positions agree ("ACGT" against "ACTT" gives
-        /// 2). Characters other than A, C, G and T in refSignal neither count nor stop the scan.
+        /// Returns how many leading positions agree ("ACGT" against "ACTT" gives 2). Characters
+        /// other than A, C, G and T in refSignal neither count nor stop the scan.
         /// </summary>
         public static int SignalMatchingRight(string refSignal, string newSignal)
         {
-            int errors = 0;
+            int matches = 0;
 
             int i = 0;
             int j = 0;
@@ -655,29 +654,29 @@ namespace GardaNix.GSLib
                 switch (refSignal[i])
                 {
                     case 'A':
-                        if (newSignal[j] != 'A') return errors;
-                        errors++;
+                        if (newSignal[j] != 'A') return matches;
+                        matches++;
                         break;
 
                     case 'C':
-                        if (newSignal[j] != 'C') return errors;
-                        errors++;
+                        if (newSignal[j] != 'C') return matches;
+                        matches++;
                         break;
 
                     case 'G':
-                        if (newSignal[j] != 'G') return errors;
-                        errors++;
+                        if (newSignal[j] != 'G') return matches;
+                        matches++;
                         break;
 
                     case 'T':
-                        if (newSignal[j] != 'T') return errors;
-                        errors++;
+                        if (newSignal[j] != 'T') return matches;
+                        matches++;
                         break;
                 }
                 i++;
                 j++;
             }
-            return errors;
+            return matches;
         }
 
         /// <summary>
@@ -685,7 +684,7 @@ namespace GardaNix.GSLib
         /// </summary>
         public static int SignalMatchingLeft(string refSignal, string newSignal)
         {
-            int errors = 0;
+            int matches = 0;
 
             int i = refSignal.Length - 1;
             int j = newSignal.Length - 1;
@@ -695,29 +694,29 @@ namespace GardaNix.GSLib
                 switch (refSignal[i])
                 {
                     case 'A':
-                        if (newSignal[j] != 'A') return errors;
-                        errors++;
+                        if (newSignal[j] != 'A') return matches;
+                        matches++;
                         break;
 
                     case 'C':
-                        if (newSignal[j] != 'C') return errors;
-                        errors++;
+                        if (newSignal[j] != 'C') return matches;
+                        matches++;
                         break;
 
                     case 'G':
-                        if (newSignal[j] != 'G') return errors;
-                        errors++;
+                        if (newSignal[j] != 'G') return matches;
+                        matches++;
                         break;
 
                     case 'T':
-                        if (newSignal[j] != 'T') return errors;
-                        errors++;
+                        if (newSignal[j] != 'T') return matches;
+                        matches++;
                         break;
                 }
                 i--;
                 j--;
             }
-            return errors;
+            return matches;
         }
 
         /// <summary>

@@ -298,7 +298,7 @@ namespace GardaNix.GSLib
             // Coverage floor is a tenth of the first column's depth; with total 200 the limit is
             // 20.
             int limit = node.Value.total / 10;
-            int cnt_confrontative = 0, curr_colors = 1;
+            int cnt_confident = 0, curr_colors = 1;
             for (; node != null; node = node.Next)
             {
                 curr_colors = node.Value.Colors();
@@ -310,11 +310,11 @@ namespace GardaNix.GSLib
                 {
                     break;
                 }
-                cnt_confrontative++;
+                cnt_confident++;
             }
-            char[] seq = new char[cnt_confrontative];
+            char[] seq = new char[cnt_confident];
             node = linkBase.First;
-            for (int i2 = 0; i2 < cnt_confrontative; i2++)
+            for (int i2 = 0; i2 < cnt_confident; i2++)
             {
                 seq[i2] = node.Value.ToChar();
                 node = node.Next;
@@ -323,9 +323,9 @@ namespace GardaNix.GSLib
             // When the loop runs off the end, curr_colors is 1 and node is null, so the branch
             // step must be reached only through a break at a mixed column, where node is still
             // valid.
-            if (curr_colors == 1 || cnt_confrontative > 0)
+            if (curr_colors == 1 || cnt_confident > 0)
             {
-                if (cnt_confrontative > 0)
+                if (cnt_confident > 0)
                 {
                     ends.Add(exp);
                 }
@@ -334,10 +334,10 @@ namespace GardaNix.GSLib
             else
             {
                 // The prefix is empty here, so each branch is a single base.
-                List<char> dates = node.Value.Nucleotides();
-                foreach (char date in dates)
+                List<char> nucleotides = node.Value.Nucleotides();
+                foreach (char nucleotide in nucleotides)
                 {
-                    ends.Add(exp + date);
+                    ends.Add(exp + nucleotide);
                 }
             }
             return ends;
@@ -351,7 +351,7 @@ namespace GardaNix.GSLib
         {
             List<string> ends = new List<string>();
             var node = linkBase.Last;
-            int cnt_confrontative = 0, curr_colors = 1;
+            int cnt_confident = 0, curr_colors = 1;
             int limit = node.Value.total / 10;
             for (; node != null; node = node.Previous)
             {
@@ -361,19 +361,19 @@ namespace GardaNix.GSLib
                 {
                     break;
                 }
-                cnt_confrontative++;
+                cnt_confident++;
             }
-            char[] seq = new char[cnt_confrontative];
+            char[] seq = new char[cnt_confident];
             node = linkBase.Last;
-            for (int i2 = cnt_confrontative - 1; i2 >= 0; i2--)
+            for (int i2 = cnt_confident - 1; i2 >= 0; i2--)
             {
                 seq[i2] = node.Value.ToChar();
                 node = node.Previous;
             }
             string exp = new string(seq);
-            if (curr_colors == 1 || cnt_confrontative > 0)
+            if (curr_colors == 1 || cnt_confident > 0)
             {
-                if (cnt_confrontative > 0)
+                if (cnt_confident > 0)
                 {
                     ends.Add(exp);
                 }
@@ -383,10 +383,10 @@ namespace GardaNix.GSLib
                 }
             } else {
 
-                var dates = node.Value.Nucleotides();
-                foreach (char date in dates)
+                var nucleotides = node.Value.Nucleotides();
+                foreach (char nucleotide in nucleotides)
                 {
-                    ends.Add(date + exp);
+                    ends.Add(nucleotide + exp);
                 }
             }
             return ends;
@@ -397,17 +397,17 @@ namespace GardaNix.GSLib
         public string EnsuredExtRight() {
 
            var node = linkBase.First;
-           int cnt_confrontative = 0;
+           int cnt_confident = 0;
            while (node != null) {
                if (!node.Value.IsDeterminant()) {
                    break;
                }
                node = node.Next;
-               cnt_confrontative++;
+               cnt_confident++;
            }
-           char[] seq = new char[cnt_confrontative];
+           char[] seq = new char[cnt_confident];
            node = linkBase.First;
-           for (int i2 = 0; i2 < cnt_confrontative; i2++)
+           for (int i2 = 0; i2 < cnt_confident; i2++)
            {
                seq[i2] = node.Value.ToChar();
                node = node.Next;
@@ -421,7 +421,7 @@ namespace GardaNix.GSLib
         {
 
             var node = linkBase.Last;
-            int cnt_confrontative = 0;
+            int cnt_confident = 0;
             while (node != null)
             {
                 if (!node.Value.IsDeterminant())
@@ -429,11 +429,11 @@ namespace GardaNix.GSLib
                     break;
                 }
                 node = node.Previous;
-                cnt_confrontative++;
+                cnt_confident++;
             }
-            char[] seq = new char[cnt_confrontative];
+            char[] seq = new char[cnt_confident];
             node = linkBase.Last;
-            for (int i2 = cnt_confrontative-1; i2 >= 0; i2--)
+            for (int i2 = cnt_confident-1; i2 >= 0; i2--)
             {
                 seq[i2] = node.Value.ToChar();
                 node = node.Previous;
@@ -484,7 +484,7 @@ namespace GardaNix.GSLib
 
 
             var node = linkBase.First;
-            int cnt_confrontative = 0;
+            int cnt_confident = 0;
             int testWidth;
             while (node != null)
             {
@@ -504,11 +504,11 @@ namespace GardaNix.GSLib
                 if (node == null || node.Value.Count < testWidth) {
                     break;
                 }
-                cnt_confrontative++;
+                cnt_confident++;
             }
-            char[] seq = new char[cnt_confrontative];
+            char[] seq = new char[cnt_confident];
             node = linkBase.First;
-            for (int i2 = 0; i2 < cnt_confrontative; i2++)
+            for (int i2 = 0; i2 < cnt_confident; i2++)
             {
                 seq[i2] = node.Value.ToChar();
                 node = node.Next;
@@ -519,7 +519,7 @@ namespace GardaNix.GSLib
         {
 
             var node = linkBase.Last;
-            int cnt_confrontative = 0;
+            int cnt_confident = 0;
             int testWidth;
             while (node != null)
             {
@@ -535,11 +535,11 @@ namespace GardaNix.GSLib
                 {
                     break;
                 }
-                cnt_confrontative++;
+                cnt_confident++;
             }
-            char[] seq = new char[cnt_confrontative];
+            char[] seq = new char[cnt_confident];
             node = linkBase.Last;
-            for (int i2 = cnt_confrontative - 1; i2 >= 0; i2--)
+            for (int i2 = cnt_confident - 1; i2 >= 0; i2--)
             {
                 seq[i2] = node.Value.ToChar();
                 node = node.Previous;
@@ -553,27 +553,27 @@ namespace GardaNix.GSLib
         public List<string> BranchingRight(int len)
         {
             List<string> strings = new List<string>();
-            List<char> dates = null;
+            List<char> nucleotides = null;
             var node = linkBase.Last;
             for (int i = 0; i < len; i++)
             {
                 node = node.Previous;
             }
-            var straw = node;
-            int cnt_confrontative = 0, curr_colors = 1;
+            var start = node;
+            int cnt_confident = 0, curr_colors = 1;
             for (; node != null; node = node.Next)
             {
                 curr_colors = node.Value.Colors();
                 if (curr_colors > 1)
                 {
-                    dates = node.Value.Nucleotides();
+                    nucleotides = node.Value.Nucleotides();
                     break;
                 }
-                cnt_confrontative++;
+                cnt_confident++;
             }
-            char[] seq = new char[cnt_confrontative];
-            node = straw;
-            for (int i2 = 0; i2 < cnt_confrontative; i2++)
+            char[] seq = new char[cnt_confident];
+            node = start;
+            for (int i2 = 0; i2 < cnt_confident; i2++)
             {
                 seq[i2] = node.Value.ToChar();
                 node = node.Next;
@@ -581,13 +581,13 @@ namespace GardaNix.GSLib
             string exp = new string(seq);
             // A run of three or more confident bases is returned alone; a shorter run is expanded
             // into one string per candidate base at the mixed column.
-            if (curr_colors == 1 || cnt_confrontative >= 3)
+            if (curr_colors == 1 || cnt_confident >= 3)
             {
                 strings.Add(exp);
             } else {
-                foreach (char date in dates)
+                foreach (char nucleotide in nucleotides)
                 {
-                    strings.Add(exp + date);
+                    strings.Add(exp + nucleotide);
                 }
             }
             return strings;
@@ -600,41 +600,41 @@ namespace GardaNix.GSLib
         public List<string> BranchingLeft(int len)
         {
             List<string> strings = new List<string>();
-            List<char> dates = null;
+            List<char> nucleotides = null;
             var node = linkBase.First;
             for (int i = 0; i < len; i++)
             {
                 node = node.Next;
             }
-            var straw = node;
-            int cnt_confrontative = 0, curr_colors = 1;
+            var start = node;
+            int cnt_confident = 0, curr_colors = 1;
             for (; node != null; node = node.Previous)
             {
                 curr_colors = node.Value.Colors();
                 if (curr_colors > 1)
                 {
-                    dates = node.Value.Nucleotides();
+                    nucleotides = node.Value.Nucleotides();
                     break;
                 }
-                cnt_confrontative++;
+                cnt_confident++;
             }
-            char[] seq = new char[cnt_confrontative];
-            node = straw;
-            for (int i2 = cnt_confrontative - 1; i2 >= 0; i2--)
+            char[] seq = new char[cnt_confident];
+            node = start;
+            for (int i2 = cnt_confident - 1; i2 >= 0; i2--)
             {
                 seq[i2] = node.Value.ToChar();
                 node = node.Previous;
             }
             string exp = new string(seq);
-            if (curr_colors == 1 || cnt_confrontative >= 3)
+            if (curr_colors == 1 || cnt_confident >= 3)
             {
                 strings.Add(exp);
             }
             else
             {
-                foreach (char date in dates)
+                foreach (char nucleotide in nucleotides)
                 {
-                    strings.Add(date + exp);
+                    strings.Add(nucleotide + exp);
                 }
             }
             return strings;

@@ -59,8 +59,8 @@ namespace GardaNix.GSLib
 		{
 			int index_head = 0, index_tail = readStr.Length - 1;
 			while (index_head < ((readStr.Length + 1) / 2)) {
-				char rc_head = RC (readStr [index_head]), stren_in_tail = readStr [index_tail];
-				if (rc_head != stren_in_tail) {
+				char rc_head = RC (readStr [index_head]), char_in_tail = readStr [index_tail];
+				if (rc_head != char_in_tail) {
 					return false;
 				}
 				++index_head;
