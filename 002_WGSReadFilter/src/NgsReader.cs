@@ -26,8 +26,7 @@ namespace WGSReadFilter
             FileStream fileStream = File.OpenRead(filename);
             if (filename.IndexOf(".gz") > 0)
             {
-                GZipStream gzipStream = new GZipStream(fileStream, CompressionMode.Decompress);
-                stream = gzipStream;
+                stream = new GZipStream(fileStream, CompressionMode.Decompress);
             }
             else
             {

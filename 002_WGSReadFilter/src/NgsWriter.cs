@@ -16,8 +16,7 @@ namespace WGSReadFilter
             FileStream fileStream = File.Create(filename);
             if (filename.IndexOf(".gz") > 0)
             {
-                GZipStream gzipStream = new GZipStream(fileStream, CompressionMode.Compress);
-                stream = gzipStream;
+                stream = new GZipStream(fileStream, CompressionMode.Compress);
             }
             else
             {

@@ -19,8 +19,7 @@ namespace WGSReadFilter {
             // Any name containing .gz after its first character is read through gzip
             // decompression.
             if(filename.IndexOf(".gz") > 0) {
-                GZipStream gs = new GZipStream(fs,CompressionMode.Decompress);
-                stream = gs;
+                stream = new GZipStream(fs,CompressionMode.Decompress);
             } else {
                 stream = fs;
             }
@@ -221,7 +220,7 @@ namespace WGSReadFilter {
         /// that end collide.
         /// </summary>
         public override int GetHashCode() {
-            if(Chars.Length < 2) return (int)(12223 * Chars[0]);
+            if(Chars.Length < 2) return 12223 * Chars[0];
             return (Chars[Chars.Length - 1] * 11139) + Chars[Chars.Length-2] - 31;
         }
 
@@ -388,7 +387,7 @@ namespace WGSReadFilter {
         /// </summary>
         public CompactString CompactHead(int nLength) {
 
-            int nLen = (int)((nLength + 5) / 6);
+            int nLen = (nLength + 5) / 6;
 
             char[] cs = new char[nLen];
 
@@ -412,7 +411,7 @@ namespace WGSReadFilter {
                     val += basecode*temp;
                 }
 
-                cs[nLen-1] = (char)(val);
+                cs[nLen-1] = (char)val;
 
             }
 
@@ -427,7 +426,7 @@ namespace WGSReadFilter {
         /// </summary>
         public CompactString CompactTail(int nLength) {
 
-            int nLen = (int)((nLength + 5) / 6);
+            int nLen = (nLength + 5) / 6;
 
             char[] cs = new char[nLen];
 

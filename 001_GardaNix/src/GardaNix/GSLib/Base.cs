@@ -245,8 +245,7 @@ namespace GardaNix.GSLib
                 select = 1;
                 memberCount = 1;
             } else if (stat [1] == maxValue) {
-                int nMaxIndex1 = MaxIndex ();
-                if (nMaxIndex1 == 1) {
+                if (MaxIndex () == 1) {
                     select = 1;
                 }
                 memberCount++;
@@ -257,8 +256,7 @@ namespace GardaNix.GSLib
                 select = 2;
                 memberCount = 1;
             } else if (stat [2] == maxValue) {
-                int nMaxIndex2 = MaxIndex ();
-                if (nMaxIndex2 == 2) {
+                if (MaxIndex () == 2) {
                     select = 2;
                 }
                 memberCount++;
@@ -269,8 +267,7 @@ namespace GardaNix.GSLib
                 select = 3;
                 memberCount = 1;
             } else if (stat [3] == maxValue) {
-                int nMaxIndex3 = MaxIndex ();
-                if (nMaxIndex3 == 3) {
+                if (MaxIndex () == 3) {
                     select = 3;
                 }
                 memberCount++;

@@ -45,10 +45,8 @@ namespace GardaNix.GSLib {
             StreamReader sr = new StreamReader(filename);
             string hline = sr.ReadLine();
             string[] arrWord = hline.Split();
-            int n1, n2;
-            n1 = int.Parse(arrWord[0]);
-            nIndexLen = n1;
-            n2 = int.Parse(arrWord[1]);
+            nIndexLen = int.Parse(arrWord[0]);
+            int nCodeCount = int.Parse(arrWord[1]);
             // The header stores arrChain.Length, which is nIDNum + 2, so 2 is taken off here to
             // rebuild an array of the same size.
             nIDNum = int.Parse(arrWord[2]) - 2;

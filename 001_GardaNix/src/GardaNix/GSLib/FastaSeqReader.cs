@@ -28,8 +28,7 @@ namespace GardaNix.GSLib
             // decompression.
             if (filename.IndexOf(".gz") > 0)
             {
-                GZipStream gzs = new GZipStream(fs, CompressionMode.Decompress);
-                stream = gzs;
+                stream = new GZipStream(fs, CompressionMode.Decompress);
             }
             else
                 stream = fs;

@@ -14,8 +14,7 @@ namespace GardaNix.GSLib
         public static int ToleranceErrors(int nLen1, int nLen2, int errorTol)
         {
             int shorterLen = nLen1 < nLen2 ? nLen1 : nLen2;
-            int nTolerance = ((shorterLen - 1 + shorterLen) >> 1) / errorTol;
-            return nTolerance;
+            return ((shorterLen - 1 + shorterLen) >> 1) / errorTol;
         }
         
         /// <summary>
@@ -137,8 +136,7 @@ namespace GardaNix.GSLib
             // Child positions past the end of matchpattern drop out of the score; they count
             // neither as match nor mismatch.
             int nSubtract = nWeight * (nWeight + 1) / 2;
-            double fRatio = (double)(nTotalWeight - nMatchWeight - nSubtract) / (double)nTotalWeight;
-            return fRatio;
+            return (double)(nTotalWeight - nMatchWeight - nSubtract) / nTotalWeight;
         }
 
         /// <summary>
@@ -190,8 +188,7 @@ namespace GardaNix.GSLib
             }
 
             int nSubtract = nWeight * (nWeight + 1) / 2;
-            double fRatio = (double)(nTotalWeight - nMatchWeight - nSubtract) / (double)nTotalWeight;
-            return fRatio;
+            return (double)(nTotalWeight - nMatchWeight - nSubtract) / nTotalWeight;
         }
 
         /// <summary>

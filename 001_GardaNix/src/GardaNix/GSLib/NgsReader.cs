@@ -24,8 +24,7 @@ namespace GardaNix.GSLib
             // decompressed as gzip.
             if (filename.IndexOf(".gz") > 0 || filename.IndexOf(".rar") > 0)
             {
-                GZipStream gz = new GZipStream(fileStream, CompressionMode.Decompress);
-                stream = gz;
+                stream = new GZipStream(fileStream, CompressionMode.Decompress);
             }
             else
             {

@@ -1208,11 +1208,10 @@ namespace GardaNix.GSLib
         public OverlapString Clone()
         {
             OverlapString os = new OverlapString();
-            os.linkBase = new LinkedList<Base>(); ;
+            os.linkBase = new LinkedList<Base>();
             foreach (Base bs in linkBase)
             {
-                Base b = bs.Clone();
-                os.linkBase.AddLast(b);
+                os.linkBase.AddLast(bs.Clone());
             }
             os.extendPosRight = extendPosRight;
             os.extendPosLeft = extendPosLeft;

@@ -101,7 +101,7 @@ namespace GardaNix.GSLib
             // Drops the first shift bases so the clean window starts at position 0, where HeadCode
             // reads the index key.
             byte[] rStr = new byte[rawRead.Length - shift];
-            Array.Copy(rawRead, shift, rStr, 0, rStr.Length); ;
+            Array.Copy(rawRead, shift, rStr, 0, rStr.Length);
             return rStr;
         }
 
@@ -266,8 +266,7 @@ namespace GardaNix.GSLib
         public List<int> GetRightFollowers(long code)
         {
             //返回已编号的readID
-            List<int> listRead = readIndex.GetReadList(code);
-            return listRead;
+            return readIndex.GetReadList(code);
         }
 
         /// <summary>
@@ -277,8 +276,7 @@ namespace GardaNix.GSLib
         /// <returns></returns>
         public List<int> GetLeftFollowers(long code)
         {
-            List<int> listRead = readIndex.GetReadListRC(code);
-            return listRead;
+            return readIndex.GetReadListRC(code);
         }
 
         /// <summary>
