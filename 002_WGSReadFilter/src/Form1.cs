@@ -66,9 +66,8 @@ namespace WGSReadFilter
             // File.Create truncates any existing output. Every selected file writes into this one
             // writer, and Finish must run to flush and close it.
             NgsWriter fileWriter = new NgsWriter(textOutFile.Text);
-            // This local total counts kept reads over all files and hides the hits field, which
-            // stays the per-read threshold.
-            int hits = 0;
+            // Counts the kept reads over all files.
+            int nFiltered = 0;
             for (int i = 0; i != listBox1.Items.Count; i++)
             {
                 if (listBox1.GetSelected(i))
@@ -78,12 +77,12 @@ namespace WGSReadFilter
                     // Update repaints the message box, since the loop runs on the UI thread and
                     // nothing else redraws until it ends.
                     this.Update();
-                    hits += FilterReads(fileWriter, pathName);
+                    nFiltered += FilterReads(fileWriter, pathName);
                     textMsg.Text += "Fin\r\n";
                     this.Update();
                 }
             }
-            textMsg.Text += string.Format("All filtered read={0}", hits);
+            textMsg.Text += string.Format("All filtered read={0}", nFiltered);
             fileWriter.Finish();
             Cursor = cursor0;
         }

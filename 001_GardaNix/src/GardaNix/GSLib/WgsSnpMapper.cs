@@ -446,8 +446,8 @@ namespace GardaNix.GSLib
 
             }
 
-            // Removes one weight of the start sequence, presumably added once when OverlapString
-            // was built, so only read support remains.
+            // Removes the weight of 1 that the OverlapString constructor gave the start sequence,
+            // so only read support remains.
             orlSeq.SubstractBasesFromHead(0, iniStr, 1);
             // Read locations are sorted before return so the ACE AF records come out in order.
             rContig.listReadLocation.Sort(new ReadLocationComparer());
